@@ -10,6 +10,50 @@ namespace Installer
 {
     public partial class clsUpdateServer
     {
+        private clsXml xml = new clsXml();
+        private clsIO io = new clsIO();
+        private clsComFn comfn = new clsComFn();
+        private int gintNumberKumast;
+        private int gintNumberKusuri;
+        private int gintNumberLogic;
+        private int gintNumberKumexya;
+        private int gintNumberKumex;
+        private int gintNumberKusexya;
+        private int gintNumberKusex;
+        private CompanyStaff[] mudtKusuriOld;
+        private CompanyStaff[] mudtKusuriNew;
+        private udtKusuriCom[] mudtKusuriCom;
+
+        public clsUpdateServer()
+        {
+            gintNumberKumast = (int)Conversion.Val(xml.ReadInstallerXml("NUMBER_KUMAST"));
+            gintNumberKusuri = (int)Conversion.Val(xml.ReadInstallerXml("NUMBER_KUSURI"));
+            gintNumberLogic = (int)Conversion.Val(xml.ReadInstallerXml("NUMBER_LOGIC"));
+            gintNumberKumexya = (int)Conversion.Val(xml.ReadInstallerXml("NUMBER_KUMEXYA"));
+            gintNumberKumex = (int)Conversion.Val(xml.ReadInstallerXml("NUMBER_KUMEX"));
+            gintNumberKusexya = (int)Conversion.Val(xml.ReadInstallerXml("NUMBER_KUSEXYA"));
+            gintNumberKusex = (int)Conversion.Val(xml.ReadInstallerXml("NUMBER_KUSEX"));
+        }
+
+        // --------------------------------------------------
+        // 関数名  ： OraExecSqlPlus2
+        // 内容    ： win3にSQLファイルを作成し、SQL*Plusで実行する。
+        // --------------------------------------------------
+        private void OraExecSqlPlus2(string strFile, string strSql)
+        {
+            string strPath = mdlCom.gstrDrsDir + "\\win3\\" + strFile;
+            System.IO.File.WriteAllText(strPath, strSql, Encoding.GetEncoding("shift_jis"));
+            var psi = new System.Diagnostics.ProcessStartInfo("sqlplus", xml.ReadInstallerXml("ORA_CONNECT") + " @" + strFile);
+            psi.WorkingDirectory = mdlCom.gstrDrsDir + "\\win3";
+            psi.UseShellExecute = false;
+            psi.RedirectStandardInput = true;
+            using (var p = System.Diagnostics.Process.Start(psi))
+            {
+                p.StandardInput.Close();
+                p.WaitForExit();
+            }
+        }
+
         /// <summary>
         /// Copies the table file and its index files for strTarget from the install media into the
         /// dbf folder, then copies the index-building argument file into win3, fills in its
