@@ -72,9 +72,6 @@ namespace Installer
                 string strCsv = "";
                 string[] strNdxs = null;
                 string argstrDbf = strTarget;
-                // The "kusuri" target has a table entry here but no argument entry in the second
-                // switch. It therefore reaches the argument step with an empty name, and the copy
-                // there fails into the message box.
                 switch (argstrDbf)
                 {
                     case "ku_mast":
@@ -150,6 +147,12 @@ namespace Installer
                         case "ku_mast":
                             {
                                 strArgPath = mdlCom.gstrCdDrive + "\\" + xml.ReadInstallerXml("YNDXMAK_KUMASTE");
+                                break;
+                            }
+
+                        case "kusuri":
+                            {
+                                strArgPath = mdlCom.gstrCdDrive + "\\" + xml.ReadInstallerXml("YNDXMAK_KUSURI");
                                 break;
                             }
 

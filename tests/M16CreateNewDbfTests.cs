@@ -30,6 +30,17 @@ namespace Installer.Tests
         }
 
         [Fact]
+        public void ForKusuriRemakesTheIndexThatItsBatchFileNames()
+        {
+            var drs = new TestDrs("BUILD_NEW_KUSURI_DBF=new\\kusuri.dbf", "BUILD_NEW_KUSURI_NDX=new\\kusuri.ndx", "YNDXMAK_KUSURI=new\\$yndxmak_kusuri.bat");
+            drs.Write("media\\new\\kusuri.dbf", TestDrs.Table("KU_CODE C 4\r\n", "0001\r\n"));
+            drs.Write("media\\new\\kusuri.ndx", "old\r\n");
+            drs.Write("media\\new\\$yndxmak_kusuri.bat", "#\\yndxmak %\\kusuri.dbf %\\kusuri.ndx ku_code\r\nexit\r\n");
+            drs.Run("M16CreateNewDbf", "kusuri");
+            Assert.EndsWith("/dbf/kusuri.dbf ku_code\n", drs.Read("drs\\dbf\\kusuri.ndx"));
+        }
+
+        [Fact]
         public void ATargetWithNoTableFileConfiguredChangesNothing()
         {
             var drs = new TestDrs("BUILD_NEW_KUMEX_NDX=new\\kum_ex.ndx", "YNDXMAK_KUMEX=new\\$yndxmak_kum_ex.bat");
