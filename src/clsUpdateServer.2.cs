@@ -90,8 +90,8 @@ namespace Installer
 					}
 					streamReader.Close();
 
-					// Sorting relies on the element type's comparison. Both arrays must sort the
-					// same way for the index pairing below to work.
+					// Sorting relies on the element type's comparison. The new array must be sorted
+					// by key for the lookup below to work.
 					Array.Sort<CompanyStaff>(this.mudtKusuriOld);
 					Array.Sort<CompanyStaff>(this.mudtKusuriNew);
 					// UBound gives the last index, so with 3 old rows num2 is 2 and the loop runs
@@ -102,19 +102,17 @@ namespace Installer
 					bool blnZenTenFlag = false;
 					while (num <= num2)
 					{
-						// Old and new entries are paired by array index after sorting, not by key
-						// lookup. A pair counts only when both keys match at the same index, so an
-						// entry added or removed shifts every later pair and those rows are no
-						// longer compared. The loop runs to the old table's upper bound, so a new
-						// table with fewer rows than the old one throws here.
-						if ((mudtKusuriOld[(int)num].strKey == mudtKusuriNew[(int)num].strKey) && ((mudtKusuriOld[(int)num].strNAME != mudtKusuriNew[(int)num].strNAME)
-															| (mudtKusuriOld[(int)num].strYOMI != mudtKusuriNew[(int)num].strYOMI)
-															| (mudtKusuriOld[(int)num].strTEN != mudtKusuriNew[(int)num].strTEN)
-															| (mudtKusuriOld[(int)num].strGENKA != mudtKusuriNew[(int)num].strGENKA)
-															| (mudtKusuriOld[(int)num].strLOGIC2 != mudtKusuriNew[(int)num].strLOGIC2)
-															| (mudtKusuriOld[(int)num].strKIGEN != mudtKusuriNew[(int)num].strKIGEN)
-															| (mudtKusuriOld[(int)num].strMKUBUN != mudtKusuriNew[(int)num].strMKUBUN)
-															| (mudtKusuriOld[(int)num].strDENCD != mudtKusuriNew[(int)num].strDENCD)))
+						// Each old entry is paired with the new entry of the same key. An entry
+						// added or removed has no pair and is not compared.
+						int num5 = Array.BinarySearch<CompanyStaff>(this.mudtKusuriNew, this.mudtKusuriOld[(int)num]);
+						if ((num5 >= 0) && ((mudtKusuriOld[(int)num].strNAME != mudtKusuriNew[num5].strNAME)
+															| (mudtKusuriOld[(int)num].strYOMI != mudtKusuriNew[num5].strYOMI)
+															| (mudtKusuriOld[(int)num].strTEN != mudtKusuriNew[num5].strTEN)
+															| (mudtKusuriOld[(int)num].strGENKA != mudtKusuriNew[num5].strGENKA)
+															| (mudtKusuriOld[(int)num].strLOGIC2 != mudtKusuriNew[num5].strLOGIC2)
+															| (mudtKusuriOld[(int)num].strKIGEN != mudtKusuriNew[num5].strKIGEN)
+															| (mudtKusuriOld[(int)num].strMKUBUN != mudtKusuriNew[num5].strMKUBUN)
+															| (mudtKusuriOld[(int)num].strDENCD != mudtKusuriNew[num5].strDENCD)))
 						{
 							Array.Resize<udtKusuriCom>(ref this.mudtKusuriCom, (int)(num3 + 1L));
 							this.mudtKusuriCom[(int)num3].strKey = this.mudtKusuriOld[(int)num].strKey;
@@ -122,21 +120,21 @@ namespace Installer
 							this.mudtKusuriCom[(int)num3].strNCODE = this.mudtKusuriOld[(int)num].strNCODE;
 							this.mudtKusuriCom[(int)num3].strSEQ = this.mudtKusuriOld[(int)num].strSEQ;
 							this.mudtKusuriCom[(int)num3].strOldName = this.mudtKusuriOld[(int)num].strNAME;
-							this.mudtKusuriCom[(int)num3].strNewName = this.mudtKusuriNew[(int)num].strNAME;
+							this.mudtKusuriCom[(int)num3].strNewName = this.mudtKusuriNew[num5].strNAME;
 							this.mudtKusuriCom[(int)num3].strOldYomi = this.mudtKusuriOld[(int)num].strYOMI;
-							this.mudtKusuriCom[(int)num3].strNewYomi = this.mudtKusuriNew[(int)num].strYOMI;
+							this.mudtKusuriCom[(int)num3].strNewYomi = this.mudtKusuriNew[num5].strYOMI;
 							this.mudtKusuriCom[(int)num3].strOldTen = this.mudtKusuriOld[(int)num].strTEN;
-							this.mudtKusuriCom[(int)num3].strNewTen = this.mudtKusuriNew[(int)num].strTEN;
+							this.mudtKusuriCom[(int)num3].strNewTen = this.mudtKusuriNew[num5].strTEN;
 							this.mudtKusuriCom[(int)num3].strOldGenka = this.mudtKusuriOld[(int)num].strGENKA;
-							this.mudtKusuriCom[(int)num3].strNewGenka = this.mudtKusuriNew[(int)num].strGENKA;
+							this.mudtKusuriCom[(int)num3].strNewGenka = this.mudtKusuriNew[num5].strGENKA;
 							this.mudtKusuriCom[(int)num3].strOldLogic2 = this.mudtKusuriOld[(int)num].strLOGIC2;
-							this.mudtKusuriCom[(int)num3].strNewLogic2 = this.mudtKusuriNew[(int)num].strLOGIC2;
+							this.mudtKusuriCom[(int)num3].strNewLogic2 = this.mudtKusuriNew[num5].strLOGIC2;
 							this.mudtKusuriCom[(int)num3].strOldKigen = this.mudtKusuriOld[(int)num].strKIGEN;
-							this.mudtKusuriCom[(int)num3].strNewKigen = this.mudtKusuriNew[(int)num].strKIGEN;
+							this.mudtKusuriCom[(int)num3].strNewKigen = this.mudtKusuriNew[num5].strKIGEN;
 							this.mudtKusuriCom[(int)num3].strOldMkubun = this.mudtKusuriOld[(int)num].strMKUBUN;
-							this.mudtKusuriCom[(int)num3].strNewMkubun = this.mudtKusuriNew[(int)num].strMKUBUN;
+							this.mudtKusuriCom[(int)num3].strNewMkubun = this.mudtKusuriNew[num5].strMKUBUN;
 							this.mudtKusuriCom[(int)num3].strOldDencd = this.mudtKusuriOld[(int)num].strDENCD;
-							this.mudtKusuriCom[(int)num3].strNewDencd = this.mudtKusuriNew[(int)num].strDENCD;
+							this.mudtKusuriCom[(int)num3].strNewDencd = this.mudtKusuriNew[num5].strDENCD;
 							num3 += 1L;
 							blnZenTenFlag = true;
 						}

@@ -48,6 +48,19 @@ namespace Installer.Tests
             Assert.Equal("00001,1234567,3,\"ガスター錠\",\"ガスター錠\",,,30,35,,,,,20270331,20270331,,,,", strLines[2]);
         }
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void PairsTheRowsByKeyWhenARowWasRemovedOrAdded(bool blnAdded)
+        {
+            string strRows = blnAdded ? NewRow("15", "バファリン錠", "15") + NewRow("2", "ロキソニン錠", "20") : "";
+            var drs = Drs(NewRow("1", "アスピリン錠", "10.5") + strRows + NewRow("3", "ガスター錠", "35"));
+            drs.Run("M16CompareKusuri");
+            string[] strLines = drs.Read("drs\\kusuri比較表.csv").Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(2, strLines.Length);
+            Assert.Equal("00001,1234567,3,\"ガスター錠\",\"ガスター錠\",,,30,35,,,,,20270331,20270331,,,,", strLines[1]);
+        }
+
         [Fact]
         public void WritesNoCsvWhenNoRowChanged()
         {
