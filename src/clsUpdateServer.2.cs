@@ -29,7 +29,7 @@ namespace Installer
 						string text = sr.ReadLine();
 						// The array grows by one element per line. The fields are set through the
 						// array index so that each value is stored in the element itself.
-						Array.Resize<CompanyStaff>(ref this.mudtKusuriOld, (int)(num + 1L));
+						Array.Resize<udtKusuri>(ref this.mudtKusuriOld, (int)(num + 1L));
 						// MidB takes byte positions in the Shift-JIS line, so each offset here
 						// must match the fixed-width layout of the old text dump.
 						this.mudtKusuriOld[(int)num].strID = Strings.Trim(mdlCom.MidB(text, 2, 5));
@@ -69,7 +69,7 @@ namespace Installer
 					while (streamReader.Peek() > -1)
 					{
 						text4 = streamReader.ReadLine();
-						Array.Resize<CompanyStaff>(ref this.mudtKusuriNew, (int)(num + 1L));
+						Array.Resize<udtKusuri>(ref this.mudtKusuriNew, (int)(num + 1L));
 						this.mudtKusuriNew[(int)num].strID = Strings.Trim(mdlCom.MidB(text4, 2, 5));
 						this.mudtKusuriNew[(int)num].strNCODE = Strings.Trim(mdlCom.MidB(text4, 7, 7));
 						// The new layout puts SEQ at byte 239 rather than 227, and LOGIC2, KIGEN,
@@ -92,8 +92,8 @@ namespace Installer
 
 					// Sorting relies on the element type's comparison. The new array must be sorted
 					// by key for the lookup below to work.
-					Array.Sort<CompanyStaff>(this.mudtKusuriOld);
-					Array.Sort<CompanyStaff>(this.mudtKusuriNew);
+					Array.Sort<udtKusuri>(this.mudtKusuriOld);
+					Array.Sort<udtKusuri>(this.mudtKusuriNew);
 					// UBound gives the last index, so with 3 old rows num2 is 2 and the loop runs
 					// for num = 0, 1 and 2.
 					num2 = Information.UBound(this.mudtKusuriOld, 1);
@@ -104,7 +104,7 @@ namespace Installer
 					{
 						// Each old entry is paired with the new entry of the same key. An entry
 						// added or removed has no pair and is not compared.
-						int num5 = Array.BinarySearch<CompanyStaff>(this.mudtKusuriNew, this.mudtKusuriOld[(int)num]);
+						int num5 = Array.BinarySearch<udtKusuri>(this.mudtKusuriNew, this.mudtKusuriOld[(int)num]);
 						if ((num5 >= 0) && ((mudtKusuriOld[(int)num].strNAME != mudtKusuriNew[num5].strNAME)
 															| (mudtKusuriOld[(int)num].strYOMI != mudtKusuriNew[num5].strYOMI)
 															| (mudtKusuriOld[(int)num].strTEN != mudtKusuriNew[num5].strTEN)

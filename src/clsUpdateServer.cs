@@ -20,8 +20,8 @@ namespace Installer
         private int gintNumberKumex;
         private int gintNumberKusexya;
         private int gintNumberKusex;
-        private CompanyStaff[] mudtKusuriOld;
-        private CompanyStaff[] mudtKusuriNew;
+        private udtKusuri[] mudtKusuriOld;
+        private udtKusuri[] mudtKusuriNew;
         private udtKusuriCom[] mudtKusuriCom;
 
         public clsUpdateServer()

@@ -2,7 +2,7 @@ using System;
 
 namespace Installer
 {
-    public struct CompanyStaff : IComparable<CompanyStaff>
+    public struct udtKusuri : IComparable<udtKusuri>
     {
         public string strKey;
         public string strID;
@@ -17,7 +17,7 @@ namespace Installer
         public string strMKUBUN;
         public string strDENCD;
 
-        public int CompareTo(CompanyStaff other)
+        public int CompareTo(udtKusuri other)
         {
             return string.CompareOrdinal(strKey, other.strKey);
         }
