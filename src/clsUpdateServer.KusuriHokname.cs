@@ -3,7 +3,6 @@ using Microsoft.VisualBasic.CompilerServices;
 using System;
 using System.IO;
 using System.Text;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace Installer
@@ -212,8 +211,7 @@ namespace Installer
 				// The error is shown in a message box and swallowed, so the caller continues as if
 				// the comparison succeeded.
 				ProjectData.SetProjectError(ex);
-				Exception ex2 = ex;
-				comfn.MessageBoxShow(ex2.Message, "M16CompareKusuri()", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, "", 0, true);
+				comfn.MessageBoxShow(ex.Message, "M16CompareKusuri()", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, "", 0, true);
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -322,8 +320,7 @@ namespace Installer
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception ex2 = ex;
-				comfn.MessageBoxShow(ex2.Message, "M16CreateHoknameDbf()", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, "", 0, false);
+				comfn.MessageBoxShow(ex.Message, "M16CreateHoknameDbf()", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, "", 0, false);
 				ProjectData.ClearProjectError();
 			}
 		}
@@ -382,20 +379,18 @@ namespace Installer
 					// folders that share a name overwrite each other here.
 					var text7 = mdlCom.gstrDrsDir + "\\dbf\\" + Path.GetFileName(mdlCom.gstrCdDrive + "\\" + text6);
 					io.FileCopy(mdlCom.gstrCdDrive + "\\" + text6, text7, "", true);
-					num = checked(num + 1);
+					num++;
 				}
 				array = xml.ReadInstallerXml(text5 + "DBUPDATE_TEN_ARGUMENTS").Split(new char[] { '|' });
 				string[] paths = null;
 				int num2 = 0;
-				string[] array2 = array;
-				for (int i = 0; i < array2.Length; i = checked(i + 1))
+				foreach (string text8 in array)
 				{
-					string text8 = array2[i];
 					string text9 = mdlCom.gstrDrsDir + "\\win3\\" + Path.GetFileName(mdlCom.gstrCdDrive + "\\" + text8);
-					// Each pass resizes the array to num2 + 2, so the last element is always left
+					// Each pass resizes paths to num2 + 2, so the last element is always left
 					// null. Elements 0 and 1 are used below, so the setting must list at least two
 					// argument files.
-					paths = (string[])Utils.CopyArray(paths, new string[checked(num2 + 1 + 1)]);
+					paths = (string[])Utils.CopyArray(paths, new string[num2 + 2]);
 					paths[num2] = text9;
 					io.FileCopy(mdlCom.gstrCdDrive + "\\" + text8, text9, "", true);
 					string text10;
@@ -410,7 +405,7 @@ namespace Installer
 					{
 						sw.Write(text10);
 					}
-					num2 = checked(num2 + 1);
+					num2++;
 				}
 				if (ora){
 					string text20 = xml.ReadInstallerXml("DBUPDATE_KIGEN_TANE_DBF_NEW_KUSURI");
@@ -437,8 +432,7 @@ namespace Installer
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception ex2 = ex;
-				comfn.MessageBoxShow(ex2.Message, "M16UpdateTen()", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, "", 0, true);
+				comfn.MessageBoxShow(ex.Message, "M16UpdateTen()", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, "", 0, true);
 				ProjectData.ClearProjectError();
 			}
 		}

@@ -5,7 +5,6 @@ using System.Text;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System.Windows.Forms;
-using System.Linq.Expressions;
 namespace Installer
 {
     public partial class clsUpdateServer
@@ -71,8 +70,7 @@ namespace Installer
                 }
                 string strCsv = "";
                 string[] strNdxs = null;
-                string argstrDbf = strTarget;
-                switch (argstrDbf)
+                switch (strTarget)
                 {
                     case "ku_mast":
                         {
@@ -142,7 +140,7 @@ namespace Installer
                     }
                     // ---------- 引数ファイル作成・実行
                     string strArgPath = "";
-                    switch (argstrDbf)
+                    switch (strTarget)
                     {
                         case "ku_mast":
                             {
