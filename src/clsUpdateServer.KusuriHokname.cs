@@ -103,15 +103,15 @@ namespace Installer
 					{
 						// Each old entry is paired with the new entry of the same key. An entry
 						// added or removed has no pair and is not compared.
-						int num5 = Array.BinarySearch<udtKusuri>(this.mudtKusuriNew, this.mudtKusuriOld[(int)num]);
-						if ((num5 >= 0) && ((mudtKusuriOld[(int)num].strNAME != mudtKusuriNew[num5].strNAME)
-															| (mudtKusuriOld[(int)num].strYOMI != mudtKusuriNew[num5].strYOMI)
-															| (mudtKusuriOld[(int)num].strTEN != mudtKusuriNew[num5].strTEN)
-															| (mudtKusuriOld[(int)num].strGENKA != mudtKusuriNew[num5].strGENKA)
-															| (mudtKusuriOld[(int)num].strLOGIC2 != mudtKusuriNew[num5].strLOGIC2)
-															| (mudtKusuriOld[(int)num].strKIGEN != mudtKusuriNew[num5].strKIGEN)
-															| (mudtKusuriOld[(int)num].strMKUBUN != mudtKusuriNew[num5].strMKUBUN)
-															| (mudtKusuriOld[(int)num].strDENCD != mudtKusuriNew[num5].strDENCD)))
+						int intNew = Array.BinarySearch<udtKusuri>(this.mudtKusuriNew, this.mudtKusuriOld[(int)num]);
+						if ((intNew >= 0) && ((mudtKusuriOld[(int)num].strNAME != mudtKusuriNew[intNew].strNAME)
+															| (mudtKusuriOld[(int)num].strYOMI != mudtKusuriNew[intNew].strYOMI)
+															| (mudtKusuriOld[(int)num].strTEN != mudtKusuriNew[intNew].strTEN)
+															| (mudtKusuriOld[(int)num].strGENKA != mudtKusuriNew[intNew].strGENKA)
+															| (mudtKusuriOld[(int)num].strLOGIC2 != mudtKusuriNew[intNew].strLOGIC2)
+															| (mudtKusuriOld[(int)num].strKIGEN != mudtKusuriNew[intNew].strKIGEN)
+															| (mudtKusuriOld[(int)num].strMKUBUN != mudtKusuriNew[intNew].strMKUBUN)
+															| (mudtKusuriOld[(int)num].strDENCD != mudtKusuriNew[intNew].strDENCD)))
 						{
 							Array.Resize<udtKusuriCom>(ref this.mudtKusuriCom, (int)(num3 + 1L));
 							this.mudtKusuriCom[(int)num3].strKey = this.mudtKusuriOld[(int)num].strKey;
@@ -119,21 +119,21 @@ namespace Installer
 							this.mudtKusuriCom[(int)num3].strNCODE = this.mudtKusuriOld[(int)num].strNCODE;
 							this.mudtKusuriCom[(int)num3].strSEQ = this.mudtKusuriOld[(int)num].strSEQ;
 							this.mudtKusuriCom[(int)num3].strOldName = this.mudtKusuriOld[(int)num].strNAME;
-							this.mudtKusuriCom[(int)num3].strNewName = this.mudtKusuriNew[num5].strNAME;
+							this.mudtKusuriCom[(int)num3].strNewName = this.mudtKusuriNew[intNew].strNAME;
 							this.mudtKusuriCom[(int)num3].strOldYomi = this.mudtKusuriOld[(int)num].strYOMI;
-							this.mudtKusuriCom[(int)num3].strNewYomi = this.mudtKusuriNew[num5].strYOMI;
+							this.mudtKusuriCom[(int)num3].strNewYomi = this.mudtKusuriNew[intNew].strYOMI;
 							this.mudtKusuriCom[(int)num3].strOldTen = this.mudtKusuriOld[(int)num].strTEN;
-							this.mudtKusuriCom[(int)num3].strNewTen = this.mudtKusuriNew[num5].strTEN;
+							this.mudtKusuriCom[(int)num3].strNewTen = this.mudtKusuriNew[intNew].strTEN;
 							this.mudtKusuriCom[(int)num3].strOldGenka = this.mudtKusuriOld[(int)num].strGENKA;
-							this.mudtKusuriCom[(int)num3].strNewGenka = this.mudtKusuriNew[num5].strGENKA;
+							this.mudtKusuriCom[(int)num3].strNewGenka = this.mudtKusuriNew[intNew].strGENKA;
 							this.mudtKusuriCom[(int)num3].strOldLogic2 = this.mudtKusuriOld[(int)num].strLOGIC2;
-							this.mudtKusuriCom[(int)num3].strNewLogic2 = this.mudtKusuriNew[num5].strLOGIC2;
+							this.mudtKusuriCom[(int)num3].strNewLogic2 = this.mudtKusuriNew[intNew].strLOGIC2;
 							this.mudtKusuriCom[(int)num3].strOldKigen = this.mudtKusuriOld[(int)num].strKIGEN;
-							this.mudtKusuriCom[(int)num3].strNewKigen = this.mudtKusuriNew[num5].strKIGEN;
+							this.mudtKusuriCom[(int)num3].strNewKigen = this.mudtKusuriNew[intNew].strKIGEN;
 							this.mudtKusuriCom[(int)num3].strOldMkubun = this.mudtKusuriOld[(int)num].strMKUBUN;
-							this.mudtKusuriCom[(int)num3].strNewMkubun = this.mudtKusuriNew[num5].strMKUBUN;
+							this.mudtKusuriCom[(int)num3].strNewMkubun = this.mudtKusuriNew[intNew].strMKUBUN;
 							this.mudtKusuriCom[(int)num3].strOldDencd = this.mudtKusuriOld[(int)num].strDENCD;
-							this.mudtKusuriCom[(int)num3].strNewDencd = this.mudtKusuriNew[num5].strDENCD;
+							this.mudtKusuriCom[(int)num3].strNewDencd = this.mudtKusuriNew[intNew].strDENCD;
 							num3 += 1L;
 							blnZenTenFlag = true;
 						}
@@ -226,21 +226,21 @@ namespace Installer
 				string strCommand;
 				string strPath;
 				string text = "";
-				string text2 = mdlCom.gstrBackupDir + "\\dbf";
-				if (!io.Exists(text2, 1))
+				string strBackupDir = mdlCom.gstrBackupDir + "\\dbf";
+				if (!io.Exists(strBackupDir, 1))
 				{
-					Directory.CreateDirectory(text2);
+					Directory.CreateDirectory(strBackupDir);
 				}
-				string text3 = "HOKNAME.DBF";
-				string text4 = mdlCom.gstrDrsDir + "\\dbf\\" + text3;
-				text = text2 + "\\" + text3;
+				string strFileName = "HOKNAME.DBF";
+				string strSrcDbf = mdlCom.gstrDrsDir + "\\dbf\\" + strFileName;
+				text = strBackupDir + "\\" + strFileName;
 				// HOKNAME.DBF and its index are copied to the backup directory before the rebuild,
 				// because build rewrites hokname.dbf in place.
-				io.FileCopy(text4, text, "退避", true);
-				text3 = "HOKNAME.NDX";
-				string text5 = mdlCom.gstrDrsDir + "\\dbf\\" + text3;
-				text = text2 + "\\" + text3;
-				io.FileCopy(text5, text, "退避", true);
+				io.FileCopy(strSrcDbf, text, "退避", true);
+				strFileName = "HOKNAME.NDX";
+				string strSrcNdx = mdlCom.gstrDrsDir + "\\dbf\\" + strFileName;
+				text = strBackupDir + "\\" + strFileName;
+				io.FileCopy(strSrcNdx, text, "退避", true);
 				strCommand = "";
 				strCommand = strCommand + mdlCom.gstrDrsDir + "\\exe\\sp_list " + mdlCom.gstrDrsDir + "\\dbf\\hokname.dbf " + mdlCom.gstrDrsDir + "\\dbf\\$hokname_old.scm " + mdlCom.gstrDrsDir + "\\dbf\\$hokname_old.txt\r\n";
 				strCommand += "exit";
@@ -249,14 +249,14 @@ namespace Installer
 				sw.Write(strCommand);
 				sw.Close();
 				io.ExecBatFile("win3\\$splist_hokname_old.bat", "", 0);
-				string text8;
+				string strScm;
 				using (var sr = new StreamReader(mdlCom.gstrDrsDir + "\\dbf\\$hokname_old.scm", System.Text.Encoding.GetEncoding("Shift-JIS")))
 				{
-					text8 = sr.ReadToEnd();
+					strScm = sr.ReadToEnd();
 				}
 				// If the schema dump already lists HO_JIKORI2, the columns were added on an
 				// earlier run. Skipping here keeps the two columns from being appended twice.
-				if (Strings.InStr(text8, "HO_JIKORI2", CompareMethod.Binary) != 0)
+				if (Strings.InStr(strScm, "HO_JIKORI2", CompareMethod.Binary) != 0)
 				{
 					Log.Write("HOKNAME.DBFスキーマ追加 = SKIP （追加済みのため）" + mdlCom.NowDateTime());
 				}
@@ -270,9 +270,9 @@ namespace Installer
 					// The two new column definitions are appended after the existing schema, so
 					// the existing data in $hokname_old.txt still lines up with the leading
 					// columns.
-					text8 = text8 + array[0] + "\r\n";
-					text8 += array[1];
-					File.WriteAllText(mdlCom.gstrDrsDir + "\\dbf\\$hokname.scm", text8, System.Text.Encoding.GetEncoding("shift_jis"));
+					strScm = strScm + array[0] + "\r\n";
+					strScm += array[1];
+					File.WriteAllText(mdlCom.gstrDrsDir + "\\dbf\\$hokname.scm", strScm, System.Text.Encoding.GetEncoding("shift_jis"));
 					strCommand = "";
 					strCommand = strCommand + mdlCom.gstrDrsDir + "\\exe\\build " + mdlCom.gstrDrsDir + "\\dbf\\hokname.dbf " + mdlCom.gstrDrsDir + "\\dbf\\$hokname.scm " + mdlCom.gstrDrsDir + "\\dbf\\$hokname_old.txt\r\n";
 					strCommand += "exit";
@@ -301,11 +301,11 @@ namespace Installer
 					io.ExecBatFile("win3\\$splist_hokname_check.bat", "", 0);
 					using (var sr = new StreamReader(mdlCom.gstrDrsDir + "\\dbf\\$hokname_check.scm", System.Text.Encoding.GetEncoding("Shift-JIS")))
 					{ 
-						text8 = sr.ReadToEnd(); 
+						strScm = sr.ReadToEnd(); 
 					}
 					// The schema is dumped again and both new columns must appear. A failure is
 					// only logged and added to gstrErr, so the caller has to check gstrErr.
-					if (Strings.InStr(text8, "HO_JIKORI2", CompareMethod.Binary) != 0 & Strings.InStr(text8, "HO_JIKOGE2", CompareMethod.Binary) != 0)
+					if (Strings.InStr(strScm, "HO_JIKORI2", CompareMethod.Binary) != 0 & Strings.InStr(strScm, "HO_JIKOGE2", CompareMethod.Binary) != 0)
 					{
 						Log.Write("HOKNAME.DBFスキーマ追加 = OK" + mdlCom.NowDateTime());
 					}
@@ -330,7 +330,7 @@ namespace Installer
 			try
 			{
 				string text = "kusuri.dbf";
-				string text2 = mdlCom.gstrDrsDir + "\\dbf\\" + text;
+				string strDbfPath = mdlCom.gstrDrsDir + "\\dbf\\" + text;
                 if (ora)
                 {
                     // The backup table name includes the installer version, and any existing table
@@ -349,68 +349,68 @@ namespace Installer
                 {
 					// In file mode the DBF is backed up twice, once under the data directory and
 					// once under the backup directory.
-					var text3 = mdlCom.gstrDrsDir + "\\dbf\\" + xml.ReadInstallerXml("DBF_BACKUP_DIR") + "\\点数更新前";
-					if (!io.Exists(text3, 1)) {
-						Directory.CreateDirectory(text3);
+					var strBackupDir = mdlCom.gstrDrsDir + "\\dbf\\" + xml.ReadInstallerXml("DBF_BACKUP_DIR") + "\\点数更新前";
+					if (!io.Exists(strBackupDir, 1)) {
+						Directory.CreateDirectory(strBackupDir);
 					}
-					string text4 = text3 + "\\" + text;
-					io.FileCopy(text2, text4, "退避", true);
-					text3 = mdlCom.gstrBackupDir + "\\dbf\\" + xml.ReadInstallerXml("DBF_BACKUP_DIR") + "\\点数更新前";
-					if (!io.Exists(text3, 1))
+					string strDstFile = strBackupDir + "\\" + text;
+					io.FileCopy(strDbfPath, strDstFile, "退避", true);
+					strBackupDir = mdlCom.gstrBackupDir + "\\dbf\\" + xml.ReadInstallerXml("DBF_BACKUP_DIR") + "\\点数更新前";
+					if (!io.Exists(strBackupDir, 1))
 					{
-						Directory.CreateDirectory(text3);
+						Directory.CreateDirectory(strBackupDir);
 					}
-					text4 = text3 + "\\" + text;
-					io.FileCopy(text2, text4, "退避", true);
+					strDstFile = strBackupDir + "\\" + text;
+					io.FileCopy(strDbfPath, strDstFile, "退避", true);
                 }
-				string text5 = "";
+				string strPrefix = "";
 				if (ora)
 				{
-					text5 = "ORA_";
+					strPrefix = "ORA_";
 				}
-				string[] array = xml.ReadInstallerXml(text5 + "DBUPDATE_TEN_TANE_DBF").Split(new char[]
+				string[] array = xml.ReadInstallerXml(strPrefix + "DBUPDATE_TEN_TANE_DBF").Split(new char[]
 				{
 					'|'
 				});
 				int num = 0;
 				while (num < array.Length) {
-					var text6 = array[num];
+					var strSrcCsv = array[num];
 					// Only the file name of each source entry is kept, so sources in different CD
 					// folders that share a name overwrite each other here.
-					var text7 = mdlCom.gstrDrsDir + "\\dbf\\" + Path.GetFileName(mdlCom.gstrCdDrive + "\\" + text6);
-					io.FileCopy(mdlCom.gstrCdDrive + "\\" + text6, text7, "", true);
+					var strDstCsv = mdlCom.gstrDrsDir + "\\dbf\\" + Path.GetFileName(mdlCom.gstrCdDrive + "\\" + strSrcCsv);
+					io.FileCopy(mdlCom.gstrCdDrive + "\\" + strSrcCsv, strDstCsv, "", true);
 					num++;
 				}
-				array = xml.ReadInstallerXml(text5 + "DBUPDATE_TEN_ARGUMENTS").Split(new char[] { '|' });
+				array = xml.ReadInstallerXml(strPrefix + "DBUPDATE_TEN_ARGUMENTS").Split(new char[] { '|' });
 				string[] paths = null;
-				int num2 = 0;
-				foreach (string text8 in array)
+				int intCount = 0;
+				foreach (string strSrcArg in array)
 				{
-					string text9 = mdlCom.gstrDrsDir + "\\win3\\" + Path.GetFileName(mdlCom.gstrCdDrive + "\\" + text8);
-					// Each pass resizes paths to num2 + 2, so the last element is always left
+					string strDstArg = mdlCom.gstrDrsDir + "\\win3\\" + Path.GetFileName(mdlCom.gstrCdDrive + "\\" + strSrcArg);
+					// Each pass resizes paths to intCount + 2, so the last element is always left
 					// null. Elements 0 and 1 are used below, so the setting must list at least two
 					// argument files.
-					paths = (string[])Utils.CopyArray(paths, new string[num2 + 2]);
-					paths[num2] = text9;
-					io.FileCopy(mdlCom.gstrCdDrive + "\\" + text8, text9, "", true);
-					string text10;
-					using (var sr = new StreamReader(text9, System.Text.Encoding.GetEncoding("Shift-JIS")))
+					paths = (string[])Utils.CopyArray(paths, new string[intCount + 2]);
+					paths[intCount] = strDstArg;
+					io.FileCopy(mdlCom.gstrCdDrive + "\\" + strSrcArg, strDstArg, "", true);
+					string strBuf;
+					using (var sr = new StreamReader(strDstArg, System.Text.Encoding.GetEncoding("Shift-JIS")))
 					{
-						text10 = sr.ReadToEnd();
+						strBuf = sr.ReadToEnd();
 					}
 					// Every "?" in the copied argument file is replaced with the local dbf
 					// directory path.
-					text10 = text10.Replace("?", mdlCom.gstrDrsDir + "\\dbf");
-					using (var sw = new StreamWriter(text9, false, System.Text.Encoding.GetEncoding("shift_jis")))
+					strBuf = strBuf.Replace("?", mdlCom.gstrDrsDir + "\\dbf");
+					using (var sw = new StreamWriter(strDstArg, false, System.Text.Encoding.GetEncoding("shift_jis")))
 					{
-						sw.Write(text10);
+						sw.Write(strBuf);
 					}
-					num2++;
+					intCount++;
 				}
 				if (ora){
-					string text20 = xml.ReadInstallerXml("DBUPDATE_KIGEN_TANE_DBF_NEW_KUSURI");
-					string text21 = mdlCom.gstrDrsDir + "\\dbf\\" + Path.GetFileName(mdlCom.gstrCdDrive + "\\" + text20);
-					io.FileCopy(mdlCom.gstrCdDrive + "\\" + text20, text21, "", true);
+					string strSrcCsv = xml.ReadInstallerXml("DBUPDATE_KIGEN_TANE_DBF_NEW_KUSURI");
+					string strDstCsv = mdlCom.gstrDrsDir + "\\dbf\\" + Path.GetFileName(mdlCom.gstrCdDrive + "\\" + strSrcCsv);
+					io.FileCopy(mdlCom.gstrCdDrive + "\\" + strSrcCsv, strDstCsv, "", true);
 				}
 				// The first argument file runs while kusuri is still in place. The table or file
 				// is then removed, and the second run recreates it.
@@ -425,7 +425,7 @@ namespace Installer
 				}else{
 					// The backups made at the start are the only remaining copy of kusuri.dbf
 					// until the second run succeeds.
-					File.Delete(text2);
+					File.Delete(strDbfPath);
 				}
 				io.ExecM16Uti32(Path.GetFileName(paths[1]));
 			}
